@@ -21,6 +21,7 @@ namespace Avi
 
 		public AviException(AviLib.AviError code)
 		{
+			ErrorCode = code;
 			message = GetMessage(code);
 		}
 

@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.Serialization.Json;
 using System.Windows.Forms;
-using ixviVik.Facebook;
 
 
 namespace RalleNo

@@ -11,6 +11,7 @@ using System.Windows.Forms;
 using SolidWorks.Interop.sldworks;
 using RalleNo.Lang;
 using PInvoke.Windows;
+using Structs = PInvoke.Windows.Structs;
 using Avi;
 using RalleNo;
 
