@@ -88,8 +88,14 @@ namespace RalleNo
             infoLbl.Text = "";
             recordHelper.RecordTool.ShowRecording();
             recordHelper.ShowRecording();
-            overlay = new OverlayForm();
-            overlay.Display(recorder.SourceRectangle);
+            // The marks of an area as large as the screen fall outside it, and the frame would
+            // cover the whole screen: where windows can't be see-through (Mono on X11) it would
+            // hide the screen from the recording and take its clicks.
+            if (!recorder.SourceRectangle.Contains(Screen.PrimaryScreen.Bounds))
+            {
+                overlay = new OverlayForm();
+                overlay.Display(recorder.SourceRectangle);
+            }
         }
 
         /// <summary>
