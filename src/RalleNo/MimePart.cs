@@ -97,12 +97,12 @@ namespace RalleNo
                     {
                         sb.Append(key);
                         sb.Append(": ");
-                        sb.AppendLine(val);
+                        sb.Append(val).Append("\r\n");
                     }
 
-                // A blank line ends the header block. AppendLine uses Environment.NewLine, which
-                // is CRLF on Windows.
-                sb.AppendLine();
+                // A blank line ends the header block. Lines end in CRLF on every platform, as
+                // multipart bodies require.
+                sb.Append("\r\n");
                 header = System.Text.Encoding.UTF8.GetBytes(sb.ToString());
                 generated = true;
             }

@@ -4,6 +4,8 @@
 // absolute form; https arrives as CONNECT and is terminated here with a per-host certificate signed by a local CA
 // (PEM files in env STANDIN_CA_CRT / STANDIN_CA_KEY). Uploads are stored in env STANDIN_STORE as <id><ext>.
 // Each request logs one line (stdout, and appended to env STANDIN_LOG if set). See standin.sh for start/stop.
+// Test controls: GET http://standin.control/deny-authsub (the next AuthSub sign-in is declined) and
+// /omit-id (the next Facebook video upload answers without an id).
 
 using System.Collections.Concurrent;
 using System.Collections.Specialized;
@@ -83,7 +85,7 @@ static class Program
     static readonly ConcurrentDictionary<string, string> fbTokens = new();          // token -> "user" | "app"
     static readonly ConcurrentDictionary<string, Video> videos = new();
     static readonly ConcurrentDictionary<string, bool> authSubOnce = new(), authSubSessions = new();
-    static int denyArmed;
+    static int denyArmed, omitIdArmed;
     static long nextId = 10150000000000000 + Random.Shared.NextInt64(1_000_000_000_000);
     static readonly JsonSerializerOptions json = new() { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
@@ -255,6 +257,7 @@ static class Program
         bool graph = h is "graph.facebook.com" or "graph-video.facebook.com";
         var seg = p.Split('/', StringSplitOptions.RemoveEmptyEntries);
         if (h == "standin.control" && m == "GET" && p == "/deny-authsub") { denyArmed = 1; return Text(200, "armed", "AuthSub deny armed"); }
+        if (h == "standin.control" && m == "GET" && p == "/omit-id") { omitIdArmed = 1; return Text(200, "armed", "next Facebook upload answers without an id"); }
         if (h == "www.facebook.com" && m == "GET" && p == "/dialog/oauth") return FbDialog(r);
         if (graph && m == "GET" && p == "/oauth/access_token") return FbAppToken(r);
         if (graph && m == "POST" && p == "/me/videos") return FbVideo(r);
@@ -388,6 +391,7 @@ static class Program
         var id = NewNumericId();
         var name = Save(id, Ext(file.FileName, file.ContentType), file.Data);
         videos[id] = new Video(id, Field(parts, "title") ?? "", Field(parts, "description"), name, token);
+        if (Interlocked.Exchange(ref omitIdArmed, 0) == 1) return Json(200, new { }, $"stored {name}, id omitted (armed)");
         return Json(200, new { id }, $"stored {name} ({file.Data.Length} bytes)" + (Field(parts, "no_story") is string ns ? " no_story=" + ns : ""));
     }
 
