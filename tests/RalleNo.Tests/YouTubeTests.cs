@@ -1,0 +1,50 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace RalleNo.Tests
+{
+    public class YouTubeTests
+    {
+        static string SmallVideo()
+        {
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".avi");
+            byte[] bytes = new byte[50000];
+            new Random(11).NextBytes(bytes);
+            File.WriteAllBytes(file, bytes);
+            return file;
+        }
+
+        [Fact]
+        public void VideoIsUploadedAndItsWatchPageLinked()
+        {
+            string file = SmallVideo();
+            new YouTubeVideoPoster(new VideoContent { File = file, FileName = "clip.avi" }).Run();
+            YouTubeVideoForm form = Ui.OpenForm<YouTubeVideoForm>();
+            Button post = Ui.Find<Button>(form, "PostBtn");
+            Ui.Pump(() => post.Enabled);
+            post.PerformClick();
+            Control info = Ui.Find<Panel>(form, "infoPanel");
+            Ui.Pump(() => info.Controls.OfType<LinkLabel>().Any());
+
+            string url = info.Controls.OfType<LinkLabel>().Single().Text;
+            Assert.StartsWith("https://www.youtube.com/watch?v=", url);
+            Assert.DoesNotContain("feature=", url);
+            string id = url.Substring("https://www.youtube.com/watch?v=".Length).TrimEnd('&');
+            Assert.Equal(File.ReadAllBytes(file), File.ReadAllBytes(Ui.StoredFile(id)));
+            form.Close();
+        }
+
+        [Fact]
+        public void DeclinedSignInClosesThePost()
+        {
+            Ui.Arm("deny-authsub");
+            new YouTubeVideoPoster(new VideoContent { File = SmallVideo(), FileName = "clip.avi" }).Run();
+            YouTubeVideoForm form = Ui.OpenForm<YouTubeVideoForm>();
+            Ui.Pump(() => form.IsDisposed || !form.Visible);
+            Assert.Null(form.Panel);
+        }
+    }
+}
