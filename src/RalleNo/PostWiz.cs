@@ -117,6 +117,7 @@ namespace RalleNo
             this.CancelBtn.Name = "CancelBtn";
 
             this.midPanel.Dock = DockStyle.Fill;
+            this.midPanel.Size = new Size(509, 356);
             this.midPanel.Controls.Add(this.panel2);
             this.midPanel.Controls.Add(this.panel1);
             this.midPanel.Controls.Add(this.borderPanel);
@@ -134,6 +135,7 @@ namespace RalleNo
             this.pictureBox1.Image = Properties.Resources.Facebook64;
 
             this.panel2.Dock = DockStyle.Fill;
+            this.panel2.Size = new Size(421, 355);
             this.panel2.Controls.Add(this.PhotoBox);
             this.panel2.Controls.Add(this.bodyPanel);
             this.PhotoBox.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
@@ -148,8 +150,10 @@ namespace RalleNo
             this.bodyPanel.Controls.Add(this.optionsPanel);
             this.bodyPanel.Controls.Add(this.statusPanel);
             this.optionsPanel.Dock = DockStyle.Fill;
+            this.optionsPanel.Size = new Size(391, 155);
             this.optionsPanel.Name = "optionsPanel";
             this.statusPanel.Dock = DockStyle.Fill;
+            this.statusPanel.Size = new Size(391, 155);
             this.statusPanel.Visible = false;
             this.statusPanel.Name = "statusPanel";
             this.statusPanel.Controls.Add(this.statusLbl);

@@ -61,8 +61,8 @@ namespace RalleNo
         {
             InitializeComponent();
             formHeader1.TitleText = Resources.PostToYoutube;
-            label1.Text = Resources.Title;
-            label2.Text = Resources.Description;
+            label1.Text = Resources.Description;
+            label2.Text = Resources.Title;
             CancelBtn.Click += new EventHandler(CancelBtn_Click);
             PostBtn.Click += new EventHandler(PostBtn_Click);
 
