@@ -8,15 +8,6 @@ namespace RalleNo.Tests
 {
     public class FacebookTests
     {
-        static string SmallVideo()
-        {
-            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".avi");
-            byte[] bytes = new byte[70000];
-            new Random(7).NextBytes(bytes);
-            File.WriteAllBytes(file, bytes);
-            return file;
-        }
-
         /// <summary>
         /// Opens the post as the main window's button does, and waits until the sign-in is done.
         /// </summary>
@@ -31,7 +22,7 @@ namespace RalleNo.Tests
         [Fact]
         public void VideoIsUploadedSharedOnThePageAndLinked()
         {
-            string file = SmallVideo();
+            string file = Ui.SmallVideo();
             FacebookVideoForm form = StartPost(file);
             Ui.Find<Button>(form, "PostBtn").PerformClick();
             Control info = Ui.Find<Panel>(form, "infoPanel");
@@ -50,7 +41,7 @@ namespace RalleNo.Tests
         [Fact]
         public void PostingNowhereAndAnAnswerWithoutIdAreShownAsErrors()
         {
-            FacebookVideoForm form = StartPost(SmallVideo());
+            FacebookVideoForm form = StartPost(Ui.SmallVideo());
             Ui.Find<CheckBox>(form, "myWallCheckBox").Checked = false;
             Ui.Find<CheckBox>(form, "swPageCheckBox").Checked = false;
             Button post = Ui.Find<Button>(form, "PostBtn");

@@ -83,6 +83,18 @@ namespace RalleNo.Tests
             }
         }
 
+        /// <summary>
+        /// A file of random bytes to post as a video.
+        /// </summary>
+        public static string SmallVideo()
+        {
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".avi");
+            byte[] bytes = new byte[70000];
+            new Random().NextBytes(bytes);
+            File.WriteAllBytes(file, bytes);
+            return file;
+        }
+
         public static string StoredFile(string id)
         {
             return Directory.GetFiles(Store, id + ".*").Single();

@@ -8,19 +8,10 @@ namespace RalleNo.Tests
 {
     public class YouTubeTests
     {
-        static string SmallVideo()
-        {
-            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".avi");
-            byte[] bytes = new byte[50000];
-            new Random(11).NextBytes(bytes);
-            File.WriteAllBytes(file, bytes);
-            return file;
-        }
-
         [Fact]
         public void VideoIsUploadedAndItsWatchPageLinked()
         {
-            string file = SmallVideo();
+            string file = Ui.SmallVideo();
             new YouTubeVideoPoster(new VideoContent { File = file, FileName = "clip.avi" }).Run();
             YouTubeVideoForm form = Ui.OpenForm<YouTubeVideoForm>();
             Button post = Ui.Find<Button>(form, "PostBtn");
@@ -41,7 +32,7 @@ namespace RalleNo.Tests
         public void DeclinedSignInClosesThePost()
         {
             Ui.Arm("deny-authsub");
-            new YouTubeVideoPoster(new VideoContent { File = SmallVideo(), FileName = "clip.avi" }).Run();
+            new YouTubeVideoPoster(new VideoContent { File = Ui.SmallVideo(), FileName = "clip.avi" }).Run();
             YouTubeVideoForm form = Ui.OpenForm<YouTubeVideoForm>();
             Ui.Pump(() => form.IsDisposed || !form.Visible);
             Assert.Null(form.Panel);
