@@ -430,7 +430,7 @@ namespace RalleNo
                     bitmap = new Bitmap(rct.Width, rct.Height);
                     using (Graphics g = Graphics.FromImage(bitmap))
                     {
-                        g.DrawImage(bmp, new Rectangle(0, 0, rct.Width, rct.Height), SourceRectangle, GraphicsUnit.Pixel);
+                        g.DrawImage(bmp, new Rectangle(0, 0, rct.Width, rct.Height), new Rectangle(0, 0, rct.Width, rct.Height), GraphicsUnit.Pixel);
                     }
                 }
 
@@ -491,8 +491,8 @@ namespace RalleNo
             if (ModelView != null)
             {
                 IntPtr addr = (IntPtr)(PlatformInfo.Is64BitOperatingSystem()
-                    ? ModelView.GetViewDIB()
-                    : ModelView.GetViewDIBx64());
+                    ? ModelView.GetViewDIBx64()
+                    : ModelView.GetViewDIB());
                 Structs.DibSection dib =
                     (Structs.DibSection)Marshal.PtrToStructure(addr, typeof(Structs.DibSection));
 
@@ -630,9 +630,11 @@ namespace RalleNo
                         wasStopped = true;
                         closeRequested = false;
                         // Clearing the count makes StartDelay apply again to the first frame of
-                        // the next file. The CloseSignal already holds this file's count and time.
+                        // the next file, and the next file's time starts from zero. The
+                        // CloseSignal already holds this file's count and time.
                         FrameCount = 0;
                         LastCaptureTime = 0;
+                        ResetTimer();
 
                         captureEvent.WaitOne();
                     }
@@ -755,13 +757,17 @@ namespace RalleNo
                         encodeItem = frames.Dequeue();
                     }
 
-                    // With terminateRequested set, the encoder leaves on the next item it
-                    // dequeues, whatever that item is; Dispose then deletes whatever is left in
-                    // the queue.
-                    if (terminateRequested) break;
+                    // With terminateRequested set, the encoder finishes the file and leaves on the
+                    // next item it dequeues, whatever that item is, without raising FileClosed;
+                    // Dispose then deletes whatever is left in the queue.
+                    if (terminateRequested)
+                    {
+                        AviWriter.Close();
+                        break;
+                    }
 
-                    // A null item comes from Dispose or a failed capture thread and closes the
-                    // file without raising FileClosed. Only a CloseSignal reports a finished file.
+                    // A null item comes from a failed capture thread and closes the file without
+                    // raising FileClosed. Only a CloseSignal reports a finished file.
                     if (encodeItem == null || encodeItem is CloseSignal)
                     {
                         // Resetting the count makes the first frame of the next file become the
@@ -797,13 +803,16 @@ namespace RalleNo
             {
                 // The copy does not depend on the stream, which is closed right after; an Image
                 // from Image.FromStream needs its stream kept open.
-                using (Bitmap image = new Bitmap(Image.FromStream(stream)))
+                using (Image source = Image.FromStream(stream))
+                using (Bitmap image = new Bitmap(source))
                 {
                     if (encodeCount == 0)
                     {
                         lock (firstImageLock)
                         {
-                            // A clone is stored because image is disposed when this block ends.
+                            // A clone is stored because image is disposed when this block ends;
+                            // the previous file's first image is released.
+                            if (firstImage != null) firstImage.Dispose();
                             firstImage = (Image)image.Clone();
                         }
                     }

@@ -114,5 +114,56 @@ namespace RalleNo.Tests
                 Assert.Throws<Exception>(() => recorder.Stop());
             }
         }
+
+        [Fact]
+        public void ANewFileAfterCloseCountsItsTimeFromZero()
+        {
+            using (ScreenRecorder recorder = new ScreenRecorder())
+            {
+                ScreenRecorder.RecordingInfo closed = null;
+                recorder.FileClosed += (s, info) => closed = info;
+                recorder.Start();
+                DateTime until = DateTime.Now.AddSeconds(2);
+                Ui.Pump(() => DateTime.Now > until && recorder.FrameCount > 0);
+                recorder.Close();
+                Ui.Pump(() => closed != null);
+                Assert.True(closed.Time.TotalSeconds > 1);
+
+                recorder.AviWriter.Dispose();
+                recorder.AviWriter = null;
+                closed = null;
+                System.Diagnostics.Stopwatch second = System.Diagnostics.Stopwatch.StartNew();
+                recorder.Start();
+                Ui.Pump(() => recorder.FrameCount > 0);
+                recorder.Close();
+                Ui.Pump(() => closed != null);
+                Assert.True(closed.Time <= second.Elapsed);
+                recorder.AviWriter.Dispose();
+            }
+        }
+
+        [Fact]
+        public void DisposeWhileRecordingFinishesTheFile()
+        {
+            ScreenRecorder recorder = new ScreenRecorder();
+            recorder.Start();
+            string file = recorder.AviWriter.AviFile;
+            Ui.Pump(() => recorder.FrameCount > 1);
+            recorder.Dispose();
+            AviFile avi = new AviFile(file);
+            Assert.True(avi.TotalFrames > 0);
+            Assert.Equal(avi.TotalFrames, avi.IndexEntries);
+            recorder.AviWriter.Dispose();
+        }
+
+        [Fact]
+        public void AWriterErrorCarriesItsCode()
+        {
+            using (Avi.AviWriter writer = new Avi.AviWriter { AviFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString(), "x.avi") })
+            {
+                Avi.AviException error = Assert.Throws<Avi.AviException>(() => writer.OpenFile());
+                Assert.Equal(Avi.AviLib.AviError.AVIERR_FILEOPEN, error.ErrorCode);
+            }
+        }
     }
 }
