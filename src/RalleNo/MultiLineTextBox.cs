@@ -18,8 +18,8 @@ namespace RalleNo
         {
             if (e.KeyCode == Keys.Return)
             {
-                // Appends at the end of the text rather than at the caret.
-                this.AppendText("\r\n");
+                // Inserted at the caret, in place of any selection.
+                this.SelectedText = "\r\n";
                 e.Handled = true;
             }
             base.OnKeyDown(e);
@@ -28,10 +28,10 @@ namespace RalleNo
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
         {
             // 0x100 is WM_KEYDOWN. Handling Return here stops the form from using it as a dialog
-            // key, and returning true keeps OnKeyDown from also appending.
+            // key, and returning true keeps OnKeyDown from also inserting.
             if (msg.Msg == 0x100 && keyData == Keys.Return)
             {
-                this.AppendText("\r\n");
+                this.SelectedText = "\r\n";
                 return true;
             }
             return base.ProcessCmdKey(ref msg, keyData);

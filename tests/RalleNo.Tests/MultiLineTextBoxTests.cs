@@ -34,8 +34,9 @@ namespace RalleNo.Tests
         {
             OnForm(box =>
             {
+                box.SelectionStart = 2;
                 Assert.True(box.Key(0x100, Keys.Return));
-                Assert.EndsWith("\r\n", box.Text);
+                Assert.Equal("li\r\nne", box.Text);
             });
         }
 
