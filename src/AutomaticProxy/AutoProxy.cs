@@ -405,6 +405,7 @@ namespace AutomaticProxy
 						// Previous values are cleared first so a setting removed from IE does not
 						// survive the reload.
 						ProxyAddress = null;
+						ConfigScript = null;
 						BypassHosts.Clear();
 						IEProxyAddress = null;
 						IEProxyBypass = null;

@@ -18,7 +18,7 @@ namespace PInvoke.Windows
     {
         // http://msdn.microsoft.com/en-us/library/ms633520.aspx
         [DllImport("user32.dll", ExactSpelling = false, SetLastError = true)]
-        public static extern int GetWindowText(HandleRef hWnd, out StringBuilder lpString, int nMaxCount);
+        public static extern int GetWindowText(HandleRef hWnd, StringBuilder lpString, int nMaxCount);
 
         // http://msdn.microsoft.com/en-us/library/ms633503.aspx
         [DllImport("user32.dll", SetLastError = true)]
