@@ -102,20 +102,16 @@ namespace RalleNo
         public string GetStringFromSettings(string name)
         {
             string val = null;
-            // When no configuration could be opened, Defaults are not consulted and null is
-            // returned.
+            // When no configuration could be opened, only Defaults are consulted.
             Configuration config = this.Settings;
-            if (config != null)
+            KeyValueConfigurationElement elem = (config != null) ? config.AppSettings.Settings[name] : null;
+            if (elem != null)
             {
-                KeyValueConfigurationElement elem = config.AppSettings.Settings[name];
-                if (elem != null)
-                {
-                    val = elem.Value;
-                }
-                else if (Defaults.ContainsKey(name))
-                {
-                    val = Defaults[name];
-                }
+                val = elem.Value;
+            }
+            else if (Defaults.ContainsKey(name))
+            {
+                val = Defaults[name];
             }
 
             return val;

@@ -355,7 +355,7 @@ namespace RalleNo
             {
                 multi.Parts.Add(new StringMimePart("no_story", "1"));
             }
-            FileMimePart part = new FileMimePart("file", state.Post.File, "image/png");
+            FileMimePart part = new FileMimePart("file", state.Post.File, "video/avi");
             part.FileName = state.Post.FileName;
             multi.Parts.Add(part);
             HttpWebRequest req = SocialUtil.CreateHttpWebRequest(url);

@@ -104,6 +104,7 @@ namespace RalleNo
 
             DrawBlock(r.Right - BorderSize.Width, r.Y, BorderSize.Width, bs, g, b);
             DrawBlock(r.Right - bs, r.Y, bs, BorderSize.Width, g, b);
+            b.Dispose();
         }     
 		
 		const int WM_NCHITTEST = 0x84;

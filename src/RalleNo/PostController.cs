@@ -89,9 +89,8 @@ namespace RalleNo
                 // Set before handlers run, so a SetDone call from inside a Done handler does not
                 // raise Done twice.
                 done = true;
-                // If a handler throws, the catch skips removal and the job stays registered until
-                // CleanupPosts.
-                if (doneHandler != null) doneHandler(this, e);
+                // Removed before handlers run, so a handler that throws does not leave the job
+                // registered until CleanupPosts.
                 if (controllers != null)
                 {
                     lock (controllers)
@@ -102,6 +101,7 @@ namespace RalleNo
                         }
                     }
                 }
+                if (doneHandler != null) doneHandler(this, e);
             }
             catch { }
         }

@@ -348,6 +348,11 @@ namespace RalleNo
             {
                 components.Dispose();
             }
+            // The browser is not among the form's controls when no page needed the user.
+            if (disposing && Browser != null)
+            {
+                Browser.Dispose();
+            }
             base.Dispose(disposing);
         }
 
