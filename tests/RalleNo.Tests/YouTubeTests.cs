@@ -14,6 +14,8 @@ namespace RalleNo.Tests
             string file = Ui.SmallVideo();
             new YouTubeVideoPoster(new VideoContent { File = file, FileName = "clip.avi" }).Run();
             YouTubeVideoForm form = Ui.OpenForm<YouTubeVideoForm>();
+            Assert.Equal(Lang.Resources.Title, Ui.Find<Label>(form, "label2").Text);
+            Assert.Equal(Lang.Resources.Description, Ui.Find<Label>(form, "label1").Text);
             Button post = Ui.Find<Button>(form, "PostBtn");
             Ui.Pump(() => post.Enabled);
             post.PerformClick();
