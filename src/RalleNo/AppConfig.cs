@@ -104,10 +104,17 @@ namespace RalleNo
             string val = null;
             // When no configuration could be opened, only Defaults are consulted.
             Configuration config = this.Settings;
-            KeyValueConfigurationElement elem = (config != null) ? config.AppSettings.Settings[name] : null;
-            if (elem != null)
+            if (config != null)
             {
-                val = elem.Value;
+                KeyValueConfigurationElement elem = config.AppSettings.Settings[name];
+                if (elem != null)
+                {
+                    val = elem.Value;
+                }
+                else if (Defaults.ContainsKey(name))
+                {
+                    val = Defaults[name];
+                }
             }
             else if (Defaults.ContainsKey(name))
             {
