@@ -104,17 +104,10 @@ namespace RalleNo
             string val = null;
             // When no configuration could be opened, only Defaults are consulted.
             Configuration config = this.Settings;
-            if (config != null)
+            KeyValueConfigurationElement elem = (config != null) ? config.AppSettings.Settings[name] : null;
+            if (elem != null)
             {
-                KeyValueConfigurationElement elem = config.AppSettings.Settings[name];
-                if (elem != null)
-                {
-                    val = elem.Value;
-                }
-                else if (Defaults.ContainsKey(name))
-                {
-                    val = Defaults[name];
-                }
+                val = elem.Value;
             }
             else if (Defaults.ContainsKey(name))
             {
