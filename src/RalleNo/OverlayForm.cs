@@ -38,28 +38,28 @@ namespace RalleNo
 
             // The box grows the target by border height plus padding per side: a 400x300 target at
             // (100,50) with border 20 gives 440x340 at (80,30).
-            int frameTop = rect.X - borderSize - FramePadding.Left; 
-            int frameLeft = rect.Y - borderSize - FramePadding.Top; 
+            int frameLeft = rect.X - borderSize - FramePadding.Left; 
+            int frameTop = rect.Y - borderSize - FramePadding.Top; 
             int frameWidth = rect.Width + borderSize * 2 + FramePadding.Horizontal; 
             int frameHeight = rect.Height + borderSize * 2 + FramePadding.Vertical;
 
-            BoxRectangle = new Rectangle(frameTop, frameLeft, frameWidth, frameHeight); 
+            BoxRectangle = new Rectangle(frameLeft, frameTop, frameWidth, frameHeight); 
 
             // Negative starts are cut to zero while the far edge stays put: -10 with width 440
             // becomes 0 with width 430.
-            if (frameTop < 0)
-            {
-                frameWidth -= -frameTop; 
-                frameTop = 0; 
-            } 
-
             if (frameLeft < 0)
             {
-                frameHeight -= -frameLeft; 
+                frameWidth -= -frameLeft; 
                 frameLeft = 0; 
+            } 
+
+            if (frameTop < 0)
+            {
+                frameHeight -= -frameTop; 
+                frameTop = 0; 
             }
 
-            FrameRectangle = new Rectangle(frameTop, frameLeft, frameWidth, frameHeight); 
+            FrameRectangle = new Rectangle(frameLeft, frameTop, frameWidth, frameHeight); 
 
 		    // Bounds are set after Show and again in OnLoad, so the first display also takes the
 		    // frame.
