@@ -48,7 +48,7 @@ namespace AutomaticProxy
 		}
 
 		/// <summary>
-		/// Create a new auto proxy object, initialex with the given web proxy.
+		/// Create a new auto proxy object, initialized with the given web proxy.
 		/// </summary>
 		/// <param name="fallback">The proxy object.</param>
 		public AutoProxy(WebProxy fallback)
@@ -253,14 +253,14 @@ namespace AutomaticProxy
 											// Check cached connection status
 											if (ProxyStatus.ContainsKey(proxyString))
 											{
-												ConnectionTestResult result2 = ProxyStatus[proxyString];
-												TimeSpan cacheDuration = DateTime.Now - result2.Time;
+												ConnectionTestResult cachedResult = ProxyStatus[proxyString];
+												TimeSpan cacheDuration = DateTime.Now - cachedResult.Time;
 												// Allow negative values, which happens when the user
 												// changes their system time; in this case,
 												// just re-test that proxy.
 												if (cacheDuration < ProxyStatusCacheDuration && cacheDuration.TotalSeconds >= 0)
 												{
-													canConnect = result2.Connected;
+													canConnect = cachedResult.Connected;
 													queryNetwork = false;
 												}
 											}
@@ -521,7 +521,7 @@ namespace AutomaticProxy
 					// A fresh session is opened and closed on every pass, so no WinHTTP handle
 					// outlives the call.
 					session = WinHttp.WinHttpOpen("auto proxy agent/1.0",
-						AccessType.DefaultProxy, null, null, 0);
+						AccessType.DefaultProxy, WinHttp.NoProxyName, WinHttp.NoProxyBypass, 0);
 					if (session == IntPtr.Zero)
 					{
 						throw new System.ComponentModel.Win32Exception(Marshal.GetLastWin32Error());
@@ -665,8 +665,7 @@ namespace AutomaticProxy
 							url = "http://" + url;
 						}
 					}
-					Uri u = new Uri(url);
-					result = u;
+					result = new Uri(url);
 				}
 				catch
 				{
@@ -696,16 +695,16 @@ namespace AutomaticProxy
 		/// </summary>
 		public static bool BypassMatch(List<string> list, string dest)
 		{
-			string chostPLUSport;
+			string hostAndPort;
 			try
 			{
-				chostPLUSport = dest;
+				hostAndPort = dest;
 
 				int idx = dest.IndexOf("://");
 				if (idx != -1)
 				{
 					int fromSchemeToHost = idx + 3;
-					chostPLUSport = dest.Length > fromSchemeToHost ?
+					hostAndPort = dest.Length > fromSchemeToHost ?
 						dest.Substring(fromSchemeToHost) : "";
 				}
 
@@ -716,7 +715,7 @@ namespace AutomaticProxy
 					{
 						// http://msdn.microsoft.com/library/en-us/wininet/wininet/proxy_servers.asp
 						// "A local name is one that does not contain a period"
-						if (chostPLUSport.IndexOf('.') == -1)
+						if (hostAndPort.IndexOf('.') == -1)
 						{
 							return true;
 						}
@@ -726,7 +725,7 @@ namespace AutomaticProxy
 					try
 					{
 						string pattern = @"^" + Regex.Escape(bypass).Replace(@"\*", ".*") + @"$";
-						if (Regex.IsMatch(chostPLUSport, pattern, RegexOptions.IgnoreCase))
+						if (Regex.IsMatch(hostAndPort, pattern, RegexOptions.IgnoreCase))
 						{
 							return true;
 						}
