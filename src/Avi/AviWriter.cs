@@ -19,7 +19,7 @@ namespace Avi
         private IntPtr writer;
 
         /// <summary>
-        /// Writer lock - avoid simaltenous access from different threads
+        /// Writer lock - avoid simultaneous access from different threads
         /// </summary>
         private readonly object writerLock = new object();
 
@@ -246,10 +246,10 @@ namespace Avi
             AviLib.BitmapInfoHeader bmpInfo = new AviLib.BitmapInfoHeader();
 
             // 40 is the size of BITMAPINFOHEADER, and the plane count must be 1.
-            bmpInfo.biSize = (uint)40;
+            bmpInfo.biSize = 40;
             bmpInfo.biWidth = data.Width;
             bmpInfo.biHeight = data.Height;
-            bmpInfo.biPlanes = (short)1;
+            bmpInfo.biPlanes = 1;
             bmpInfo.biBitCount = AviLib.BitCount.BitPerPixel24BPP;
             bmpInfo.biCompression = AviLib.BitmapCompression.BI_RGB;
             // Stride includes the padding of each row to 4 bytes. For example, a width of 101
@@ -260,8 +260,8 @@ namespace Avi
             bmpInfo.biXPelsPerMeter = (int)(bmp.HorizontalResolution * 39.3700787);
             bmpInfo.biYPelsPerMeter = (int)(bmp.VerticalResolution * 39.3700787);
             // A 24-bit image has no palette, so both color counts stay 0.
-            bmpInfo.biClrUsed = (uint)0;
-            bmpInfo.biClrImportant = (uint)0;
+            bmpInfo.biClrUsed = 0;
+            bmpInfo.biClrImportant = 0;
 
             return bmpInfo;
         }
