@@ -60,11 +60,11 @@ namespace RalleNo
         {
             // 0x0001 is WM_CREATE and 0x0002 is WM_DESTROY, so the hook exists only while the
             // window handle that IsDialogMessage needs exists.
-            if (m.Msg == (int)0x0001)
+            if (m.Msg == 0x0001)
             {
                 lwh.Install();
             }
-            else if (m.Msg == (int)0x0002)
+            else if (m.Msg == 0x0002)
             {
                 lwh.Uninstall();
             }
@@ -81,10 +81,9 @@ namespace RalleNo
                 MSG msg = (MSG)Marshal.PtrToStructure(e.lParam, typeof(MSG));
 
                 // 256 to 265 is the keyboard message range.
-                if ((uint)msg.Msg >= 256 && (uint)msg.Msg <= 265)
+                if (msg.Msg >= 256 && msg.Msg <= 265)
                 {
-                    bool fKey = IsDialogMessage(this.Handle, e.lParam);
-                    if (fKey)
+                    if (IsDialogMessage(this.Handle, e.lParam))
                     {
                         // A handled message is turned into WM_NULL so that the host loop does not
                         // dispatch it a second time.
