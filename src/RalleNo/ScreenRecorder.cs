@@ -421,11 +421,11 @@ namespace RalleNo
                 rct.Location = new Point(0, 0);
             }
 
-            IntPtr intPtrHBmp = SocialUtilLib.PrintWindowBitmap(WindowHandle, rct.X, rct.Y, rct.Width, rct.Height);
+            IntPtr hBitmap = SocialUtilLib.PrintWindowBitmap(WindowHandle, rct.X, rct.Y, rct.Width, rct.Height);
             // A zero handle gives a null bitmap, and CaptureFrame then skips the frame.
-            if (intPtrHBmp != IntPtr.Zero)
+            if (hBitmap != IntPtr.Zero)
             {
-                using (Bitmap bmp = Bitmap.FromHbitmap(intPtrHBmp))
+                using (Bitmap bmp = Bitmap.FromHbitmap(hBitmap))
                 {
                     bitmap = new Bitmap(rct.Width, rct.Height);
                     using (Graphics g = Graphics.FromImage(bitmap))
@@ -435,8 +435,8 @@ namespace RalleNo
                 }
 
                 // Free the unmanaged memory
-                Gdi32.DeleteObject(intPtrHBmp);
-                intPtrHBmp = IntPtr.Zero;
+                Gdi32.DeleteObject(hBitmap);
+                hBitmap = IntPtr.Zero;
             }
 
             return bitmap;
@@ -502,8 +502,8 @@ namespace RalleNo
 
                 if (method != null)
                 {
-                    int success = GdiPlus.GdipCreateBitmapFromGdiDib(ref dib.dsBmih, dib.dsBm.bmBits, out ip);
-                    if (success == 0 && ip != IntPtr.Zero)
+                    int status = GdiPlus.GdipCreateBitmapFromGdiDib(ref dib.dsBmih, dib.dsBm.bmBits, out ip);
+                    if (status == 0 && ip != IntPtr.Zero)
                     {
                         bitmap = (Bitmap)method.Invoke(null, new object[] { ip });
                     }
@@ -682,7 +682,7 @@ namespace RalleNo
                     // (about 0.154 s) passed since the last kept one; closer frames are captured
                     // and then dropped.
                     if ((LastCaptureTime == 0) ||
-                        (ticks >= LastCaptureTime + (10000000 / MaxCaptureRate)))
+                        (ticks >= LastCaptureTime + (TimeSpan.TicksPerSecond / MaxCaptureRate)))
                     {
                         file = TempFilePath(".bmp");
                         frame.Save(file);
