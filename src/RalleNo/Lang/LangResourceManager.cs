@@ -117,7 +117,7 @@ namespace RalleNo.Lang
 				}
 
 				// Set the culture
-				string cultureName = "en-US";
+				string cultureName = DefaultCultureName;
 				// Only the value 1 forces English. A missing key or any other value falls through
 				// to the system language, and unlisted languages stay en-US.
 				int useEnglishLanguage = 0;
